@@ -1,0 +1,11 @@
+using Facebook.Unity;
+using Publish;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FBShare : MonoBehaviour
+{
+    public void ShareFacebook()
+    {
+    }
+}

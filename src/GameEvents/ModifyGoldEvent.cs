@@ -1,0 +1,9 @@
+namespace GameEvents
+{
+    public class ModifyGoldEvent
+    {
+        public ModifyGoldEvent()
+        {
+        }
+    }
+}
