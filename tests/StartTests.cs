@@ -165,5 +165,9 @@ public class StartTests : GameTest
         StartRun();
         Assert.Single(Object.FindObjectsOfType<GameInit>());
         Assert.Single(Object.FindObjectsOfType<PlayerComponents>());
+        // The back key still pauses in the next run.
+        Host.PressKey(KeyCode.Escape);
+        Host.Frames(2);
+        Assert.Equal(0f, Time.timeScale);
     }
 }

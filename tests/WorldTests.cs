@@ -275,6 +275,21 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void G8_G9_QuittingMidRunSavesGoldAndStatistics()
+    {
+        QuietRun();
+        int savedGold = Assets.Gold;
+        Place(Stuff.GetComponent<GoldGenerator>().goldItem, 3, PlayerPosition.y + 0.5f);
+        Assert.True(Until(() => Cacher.PlayerGoldManager.CollectedGold == 1, 120));
+        int distance = Cacher.PlayerScoreManager.DistanceRun;
+        Application.Quit();
+        Host.Reset();
+        Game.Register();
+        Assert.Equal(savedGold + 1, Assets.Gold);
+        Assert.Equal(distance, Statistics.HighScore);
+    }
+
+    [Fact]
     public void G9_DistanceBonusComboAndStatistics()
     {
         QuietRun();

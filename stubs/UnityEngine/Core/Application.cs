@@ -27,12 +27,13 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static int targetFrameRate { get; set; } = -1;
 
-        /// <summary>Sends OnApplicationQuit to the scripts and sets Host.QuitRequested; the host ends the run.</summary>
+        /// <summary>Sends OnApplicationQuit to the scripts, destroys every scene object (OnDisable, OnDestroy) and sets Host.QuitRequested; the host ends the run.</summary>
         public static void Quit()
         {
             if (!Host.QuitRequested)
             {
                 Messaging.Broadcast("OnApplicationQuit", null);
+                Loop.DestroyRoots(true);
                 Host.QuitRequested = true;
             }
         }

@@ -175,6 +175,20 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Destroys at once every scene object (children too); those kept by DontDestroyOnLoad only when all.</summary>
+        internal static void DestroyRoots(bool all)
+        {
+            foreach (GameObject go in objects.ToArray())
+            {
+                if (Object.IsAlive(go) && !go.isAsset && (all || !go.dontDestroyOnLoad) && ReferenceEquals(go.transform.parent, null))
+                {
+                    DestroyNow(go);
+                }
+            }
+            objects.RemoveAll(g => g.destroyed);
+            scripts.RemoveAll(c => c.destroyed);
+        }
+
         /// <summary>Runs one frame: fixed steps, Update, coroutines, Invoke, systems, LateUpdate, end of frame.</summary>
         internal static void Frame()
         {

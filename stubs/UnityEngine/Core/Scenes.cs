@@ -76,15 +76,7 @@ namespace UnityEngine.SceneManagement
 
         static void Load(int index)
         {
-            foreach (GameObject go in Loop.objects.ToArray())
-            {
-                if (Object.IsAlive(go) && !go.isAsset && !go.dontDestroyOnLoad && ReferenceEquals(go.transform.parent, null))
-                {
-                    Loop.DestroyNow(go);
-                }
-            }
-            Loop.objects.RemoveAll(g => g.destroyed);
-            Loop.scripts.RemoveAll(c => c.destroyed);
+            Loop.DestroyRoots(false);
             active = new Scene(scenes[index].name);
             Loop.suspend++;
             try
