@@ -286,6 +286,8 @@ public static partial class GameplayScene
         Image coverImage = global::Build.Image("Cover", cover.transform);
 
         GameObject entrance = Gate("Entrance", GameState.COMEINPORTAL, typeof(Entrance));
+        // Taller than the highest jump (a quick double tap lifts the hero's feet to y 10.3), so no jump clears it.
+        entrance.GetComponent<BoxCollider2D>().size = new Vector2(1, 24);
         var enter = entrance.GetComponent<Entrance>();
         enter.distanceToJump = 3;
         enter.screenCover = coverImage;

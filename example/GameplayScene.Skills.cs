@@ -219,7 +219,7 @@ static class SkillParts
         global::Build.Body(trail, true, 0f);
         trail.AddComponent<OnInteractOther>().Set("onInteractEvent", global::Build.Events(s.MakeAriaWave));
         s.Set("trail", trail.transform).Set("weapon", Fx("Crescendo Weapon", s.transform).transform)
-            .Set("colliderWave", Enumerable.Range(0, 3).Select(i => Strike("Crescendo Wave", s.transform, Vector3.zero, new Vector2(1, 2)).transform).ToList())
+            .Set("colliderWave", Enumerable.Range(0, 3).Select(i => Strike("Crescendo Wave", s.transform, Vector3.zero, new Vector2(1, 7)).transform).ToList())
             .Set("demoHand", Fx("Demo Hand", s.transform).transform).Set("playerAnim", h.Anim)
             .Set("waveEffect", Particle("Wave Effect", s.transform)).Set("mainSound", Sound(s));
     }

@@ -223,6 +223,20 @@ public class SkillTests : GameTest
     }
 
     [Fact]
+    public void CrescendoCutByThePortalLandsTheHero()
+    {
+        Run(2);
+        Use(1);
+        Host.Seconds(0.5f);
+        Raise(GameState.COMEINPORTAL);
+        Host.Seconds(1);
+        Assert.True(Until(() => Stickman.CurrentState == Stickman.runState, 60));
+        Assert.Null(Shown("Crescendo Weapon"));
+        Press("Attack");
+        Assert.Same(Stickman.runAttackState, Stickman.CurrentState);
+    }
+
+    [Fact]
     public void InfinityHalo()
     {
         Run(2);
@@ -434,6 +448,16 @@ public class SkillTests : GameTest
         Assert.Null(Shown("Tornado Effect"));
         Assert.Equal(8f, Cacher.PlayerMovement.currentSpeed);
         Assert.True(Cacher.PlayerBaseAttack.CheckForValidToAttack() && !Input.isSkillInUse);
+    }
+
+    [Fact]
+    public void TornadoSwordCutByThePortalGivesBackSpeedAndAttack()
+    {
+        Run(5);
+        Use(1);
+        Raise(GameState.COMEINPORTAL);
+        Assert.Equal(8f, Cacher.PlayerMovement.currentSpeed);
+        Assert.True(Cacher.PlayerBaseAttack.CheckForValidToAttack());
     }
 
     [Fact]

@@ -32,6 +32,7 @@ namespace Gameplay
         private Vector3 fingerPosition;
         private int flyClip = Animator.StringToHash("Play Fly");
         private bool isAbleToSwipe = true;
+        private Tween riseTween;
 
 
         protected override void Awake()
@@ -70,7 +71,7 @@ namespace Gameplay
             playerComponents.PlayerMovement.Velocity = Vector2.zero;
             // Rises to world Y 0 over 1 second. The weapon, swipe demo and sound only start once
             // the hero arrives.
-            ComponentCacher.PlayerTrans.DOMoveY(0, 1, false).OnComplete(() =>
+            riseTween = ComponentCacher.PlayerTrans.DOMoveY(0, 1, false).OnComplete(() =>
             {
                 weapon.gameObject.SetActive(true);
                 StartCoroutine(DoSwipeDemoCoroutine());
@@ -145,6 +146,12 @@ namespace Gameplay
 
         protected override void SuddenInterruptSkill()
         {
+            if (playerInput.IsUsingSpecificSkill(skillNumber))
+            {
+                durationSkillManager.KillCharacterDurationSkill();
+                riseTween.Kill();
+                DeactiveSkill();
+            }
             base.SuddenInterruptSkill();
             playerInput.IsSkillInUse(isUsing: false, skillNumber);
             DeactivateSkillComponent();
@@ -157,6 +164,8 @@ namespace Gameplay
             // Ignored unless this skill is the one in use.
             if(!playerInput.IsUsingSpecificSkill(skillNumber)) return;
             durationSkillManager.KillCharacterDurationSkill();
+            riseTween.Kill();
+            DeactiveSkill();
             playerInput.IsSkillInUse(isUsing: false, skillNumber);
             playerComponents.Stat.CanBeHit = true;
 

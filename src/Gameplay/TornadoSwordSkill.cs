@@ -85,7 +85,6 @@ namespace Gameplay
                     SuddenInterruptSkill();
                     break;
                 case GameState.FINISHBOSS:
-                    // Unlike the portal and reborn cases, this path also unlocks the base attack.
                     StopAllCoroutines();
                     deActiveTornado.Invoke();
                     SoundManager.StopSound(mainSound);
@@ -101,6 +100,11 @@ namespace Gameplay
 
         protected override void SuddenInterruptSkill()
         {
+            if (playerInput.IsUsingSpecificSkill(skillNumber))
+            {
+                ComponentCacher.Instance.GameStateManager.InvokeSpeedyEvent(1f, false);
+                ComponentCacher.Instance.PlayerBaseAttack.LockBaseAttack(false);
+            }
             base.SuddenInterruptSkill();
             StopAllCoroutines();
             playerComponents.Stat.CanBeHit = true;
