@@ -184,6 +184,8 @@ public static partial class GameplayScene
                 var meteors = boss.AddComponent<MeteorInvoker>();
                 meteors.meteorSpeed = 10;
                 meteors.listMeteor = Enumerable.Range(0, 3).Select(i => BossAssets.Impacter("Meteor", boss.transform, new Vector2(1, 1), 5).transform).ToList();
+                // A meteor's impact (it meets only the hero's soft body) shows its explosion and hides it.
+                meteors.listMeteor.ForEach(m => m.gameObject.AddComponent<OnInteractOther>().Set("onInteractEvent", global::Build.Events(() => meteors.PresentExploseFX(meteors.listMeteor.IndexOf(m)), () => m.gameObject.SetActive(false))));
                 meteors.listMeteor.ForEach(m => m.gameObject.SetActive(false));
                 meteors.listGroundFx = Enumerable.Range(0, 3).Select(i => global::Build.Particle("Meteor Ground", boss.transform, 1)).ToList();
                 meteors.listExploseFx = Enumerable.Range(0, 3).Select(i => global::Build.Particle("Meteor Explose", boss.transform, 1)).ToList();

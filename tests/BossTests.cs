@@ -252,7 +252,7 @@ public class BossTests : GameTest
             case MeteorInvoker meteors:
                 Assert.True(Until(() => meteors.listMeteor[0].gameObject.activeSelf, 90));
                 Assert.True(meteors.listMeteor[0].position.y > Camera.main.transform.position.y + 4);
-                Assert.True(Until(() => meteors.listGroundFx.Any(fx => fx.isPlaying), 120), "a meteor strikes the ground on screen");
+                Assert.True(Until(() => meteors.listExploseFx.Concat(meteors.listGroundFx).Any(fx => fx.isPlaying), 120), "a meteor strikes the hero or the ground on screen");
                 Assert.True(Until(() => meteors.listMeteor.All(m => !m.gameObject.activeSelf), 180));
                 break;
             case SilentShout shout:
@@ -309,6 +309,30 @@ public class BossTests : GameTest
         Assert.True(Until(() => !shield.gameObject.activeSelf, 30));
         Strike(boss);
         Assert.Contains(GameState.FINISHBOSS, states);
+    }
+
+    [Fact]
+    public void MagicShield_HoldsThroughBoss6sFlashAttack()
+    {
+        BossController boss = Attack(6, typeof(FlashAttack));
+        for (int i = 0; i < 5; i++) boss.GetComponentInChildren<MagicShield>().BeHit();
+        Assert.True(Until(() => boss.anim.CurrentStateName == "FlashAtk", 60));
+        Press("Attack");
+        Host.Seconds(0.5f);
+        Assert.Equal(6, boss.GetComponent<BossHealth>().CurrentHealth);
+    }
+
+    [Fact]
+    public void MagicShield_KillingHitLeavesNoShieldForTheBossToComeBackWith()
+    {
+        BossController boss = QuietBoss(1);
+        MagicShield magic = boss.GetComponentInChildren<MagicShield>();
+        for (int i = 0; i < 4; i++) magic.BeHit();
+        boss.Stat.GetDamaged(6);
+        Assert.True(Until(() => !boss.gameObject.activeSelf, 200));
+        boss.gameObject.SetActive(true);
+        Assert.False(magic.shield.gameObject.activeSelf);
+        Assert.True(boss.Body.SoftBody.enabled);
     }
 
     [Fact]

@@ -87,6 +87,18 @@ namespace Gameplay
         }
 
         /// <summary>
+        /// While the shield is up the hitbox stays off, whatever the attacks (FlashAttack,
+        /// FlashIdle) switched this frame.
+        /// </summary>
+        private void LateUpdate()
+        {
+            if (!stat.CanBeHit)
+            {
+                body.EnableSoftBody(false);
+            }
+        }
+
+        /// <summary>
         /// Comes in from where the scene placed it to its first idle spot, then starts attacking.
         /// </summary>
         IEnumerator Appear()
@@ -159,7 +171,14 @@ namespace Gameplay
                 return;
             }
             currentState.GotHit();
-            if (magicShield != null)
+            // BossHealth raises this before it takes the health, so the hit counts toward the
+            // shield only afterwards: the killing hit raises none.
+            Invoke("CountHitTowardShield", 0);
+        }
+
+        private void CountHitTowardShield()
+        {
+            if (!isDead && magicShield != null)
             {
                 magicShield.BeHit();
             }
