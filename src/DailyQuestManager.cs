@@ -68,7 +68,7 @@ public class DailyQuestManager : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + dataPath))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream fs = File.Open(Application.persistentDataPath + dataPath, FileMode.Open);
+            using FileStream fs = File.Open(Application.persistentDataPath + dataPath, FileMode.Open);
 
             dailyQuestData = (DailyQuestData)bf.Deserialize(fs);
             fs.Close();
@@ -86,7 +86,7 @@ public class DailyQuestManager : MonoBehaviour
         }
 
         currentProgress = dailyQuestData.CurrentProgress;
-        currentDailyQuest = dailyQuestData.listDailyQuest[dailyQuestData.CurrentDailyQuestID].eDailyQuest;
+        currentDailyQuest = dailyQuestData.listDailyQuest[Mathf.Min(dailyQuestData.CurrentDailyQuestID, dailyQuestData.listDailyQuest.Count - 1)].eDailyQuest;
         
     }
 
@@ -159,9 +159,9 @@ public class DailyQuestManager : MonoBehaviour
         yield return getTime;
 
         var json = JSON.Parse(getTime.text);
-        if (json["status"].AsInt == 1)
+        if (string.IsNullOrEmpty(getTime.error) && json["status"].AsInt == 1)
         {
-            currentTime = currentTime.AddSeconds(json["current_time"].AsDouble).ToLocalTime();
+            currentTime = new System.DateTime(1970,1,1,0,0,0,0, System.DateTimeKind.Utc).AddSeconds(json["current_time"].AsDouble).ToLocalTime();
         }
         else
         {
@@ -173,7 +173,7 @@ public class DailyQuestManager : MonoBehaviour
     {
         System.DateTime lastloginDateTime = GameInit.Instance.GameDataManager.GameStatistics.LastLogin;
 
-        System.DateTime refresh6h = new System.DateTime(lastloginDateTime.Year, lastloginDateTime.Month, lastloginDateTime.Day, 21,0,0, System.DateTimeKind.Utc).Date.AddDays(1);
+        System.DateTime refresh6h = new System.DateTime(lastloginDateTime.Year, lastloginDateTime.Month, lastloginDateTime.Day, 21,0,0, System.DateTimeKind.Local).Date.AddDays(1);
 
         if(refresh6h < currentTime)
         {

@@ -80,7 +80,14 @@ public class GiftCode : MonoBehaviour
 
     private void OnRequestFinished(HTTPRequest request, HTTPResponse response)
     {
-        ReadJSonData(response.DataAsText.ToString());
+        if (response != null)
+        {
+            ReadJSonData(response.DataAsText.ToString());
+        }
+        else
+        {
+            message = SoundManager.Instance.GetString("Gift code fail");
+        }
         requestFinished = true;
     }
 

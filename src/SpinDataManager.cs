@@ -17,7 +17,7 @@ public class SpinDataManager
         {
             {
                 var binaryFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-                FileStream fileStream = File.Open(path, FileMode.Open); //Load data from disk
+                using FileStream fileStream = File.Open(path, FileMode.Open); //Load data from disk
                 spinData = (SpinData)binaryFormatter.Deserialize(fileStream);
                 fileStream.Close();
             }

@@ -176,6 +176,9 @@ public class BossTests : GameTest
         Assert.Same(Cacher.StageManager.Field<List<StageData>>("listStageData")[1], Cacher.StageManager.stageData);
         Assert.Equal(new[] { 2 }, Cacher.StageManager.stageData.listBossID);
         Assert.False(Stuff.generatorPaused);
+        Press("Pause");
+        Press("Home");
+        AssertHandlersLiveAndSingle();
     }
 
     /// <summary>Each attack kind, started as BossController's loop starts it, once the boss is out and free.</summary>

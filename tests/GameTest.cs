@@ -57,6 +57,25 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    /// <summary>The static events of the game and of the scene manager call no destroyed object, and none twice.</summary>
+    protected static void AssertHandlersLiveAndSingle()
+    {
+        var left = new List<string>();
+        foreach (Type type in typeof(GameInit).Assembly.GetTypes().Append(typeof(SceneManager)))
+        {
+            if (type.ContainsGenericParameters) continue;
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!(field.GetValue(null) is Delegate handlers)) continue;
+                Delegate[] list = handlers.GetInvocationList();
+                left.AddRange(list
+                    .Where(h => h.Target is UnityEngine.Object target && (target == null || list.Count(o => o.Equals(h)) > 1))
+                    .Select(h => type.Name + "." + field.Name + " -> " + h.Method.DeclaringType.Name + "." + h.Method.Name));
+            }
+        }
+        Assert.Empty(left);
+    }
+
     protected static ComponentCacher Cacher => ComponentCacher.Instance;
     protected static StickmanController Stickman => Cacher.StickmanController;
     protected static Vector3 PlayerPosition => Cacher.PlayerMovement.transform.position;

@@ -170,6 +170,8 @@ public class MainTests : GameTest
 
             FetchServerTime();
             Assert.Equal(DateTimeOffset.FromUnixTimeSeconds(Noon(10)).LocalDateTime, Quests.currentTime, TimeSpan.FromSeconds(30));
+            FetchServerTime();
+            Assert.Equal(DateTimeOffset.FromUnixTimeSeconds(Noon(10)).LocalDateTime, Quests.currentTime, TimeSpan.FromSeconds(30));
             Quests.RefreshDailyQuest(Quests.currentTime);
             Assert.Equal(new DateTime(2030, 6, 10), Data.GameStatistics.LastLogin.Date);
             chain = Chain();
@@ -193,6 +195,9 @@ public class MainTests : GameTest
             Assert.Equal(0, Quests.DailyQuestData.CurrentDailyQuestID);
             Assert.Equal(new DateTime(2030, 6, 11), Data.GameStatistics.LastLogin.Date);
         }
+        // No server: the device clock.
+        FetchServerTime();
+        Assert.Equal(DateTime.Now, Quests.currentTime, TimeSpan.FromSeconds(30));
     }
 
     [Fact]
@@ -210,6 +215,13 @@ public class MainTests : GameTest
             Assert.Equal(best ? 5 : 8, Quests.CurrentProgress);
             Assert.Equal((i, Quests.CurrentProgress), (Quests.DailyQuestData.CurrentDailyQuestID, Quests.DailyQuestData.CurrentProgress));
         }
+
+        // Past the last quest the chain stays on it, also after a restart.
+        Quests.NextToDailyQuest();
+        Restart();
+        Assert.Equal(chain.Count, Quests.DailyQuestData.CurrentDailyQuestID);
+        Quests.ReportData(chain[chain.Count - 1], 5);
+        Assert.Equal(5, Quests.CurrentProgress);
     }
 
     [Fact]
@@ -249,6 +261,13 @@ public class MainTests : GameTest
         Assert.Equal(new[] { "HELP-2468" }, NotificationManager.Instance.SentTags);
         Assert.Equal("", input.text);
         Assert.Equal(3, finished);
+        Assert.Equal(1100, Asset.Gold);
+
+        // The server cannot be reached.
+        Press("Clear");
+        Environment.SetEnvironmentVariable(Stubs.Net.HostMap.Variable, "*=127.0.0.1:1");
+        Send("GOLD500");
+        Assert.Equal("This gift code is invalid or has already been used.", Shown("GiftCodeMessage"));
         Assert.Equal(1100, Asset.Gold);
     }
 

@@ -149,6 +149,9 @@ public class PowerUpTests : GameTest
         Assert.Equal(enemy.transform.position.x, bullet.position.x, 0);
         Assert.Equal(3, StickmanController.BladeNumber);
         Assert.True(Until(() => !bullet.gameObject.activeSelf, 20));
+        Press("Pause");
+        Press("Home");
+        AssertHandlersLiveAndSingle();
     }
 
     [Fact]

@@ -576,4 +576,16 @@ public class SkillTests : GameTest
         Host.Seconds(5.1f);
         Assert.Equal(1, ended);
     }
+
+    [Fact]
+    public void EveryHerosSkillsLetGoOfTheGameStateWithTheScene()
+    {
+        for (int hero = 0; hero < 6; hero++)
+        {
+            Run(hero);
+            Press("Pause");
+            Press("Home");
+            AssertHandlersLiveAndSingle();
+        }
+    }
 }

@@ -137,6 +137,7 @@ public class StartTests : GameTest
     public void G16_PauseResumeHomeBack()
     {
         StartRun();
+        AssertHandlersLiveAndSingle();
         Host.Seconds(2);
         Press("Pause");
         Host.Frame();
@@ -162,7 +163,9 @@ public class StartTests : GameTest
         Press("Home");
         Assert.Equal("Main", SceneManager.GetActiveScene().name);
         Assert.Equal(1f, Time.timeScale);
+        AssertHandlersLiveAndSingle();
         StartRun();
+        AssertHandlersLiveAndSingle();
         Assert.Single(Object.FindObjectsOfType<GameInit>());
         Assert.Single(Object.FindObjectsOfType<PlayerComponents>());
         // The back key still pauses in the next run.

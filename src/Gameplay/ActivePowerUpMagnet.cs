@@ -42,6 +42,8 @@ namespace Gameplay
 		private void OnDestroy()
 		{
 			GameplayItem.gotItem -= GotItemCallback;
+			GameStateManager.gameStateChanged -= GameStateCallback;
+			GameStateManager.onPlayerSpawned -= OnPlayerSpawned;
 		}
 
 		private void GotItemCallback(EGameplayItem item, float value)

@@ -30,6 +30,12 @@ namespace Gameplay
             GameStateManager.gameStateChanged += GameStateCallback;
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            GameStateManager.gameStateChanged -= GameStateCallback;
+        }
+
         void GenerateBlade()
         {
             for(int i=0;i< fallBladePool.Count; i++)

@@ -50,6 +50,7 @@ namespace Gameplay
             // Drops every subscriber at once, including the canvases that subscribed in their
             // CacheComponent.
             invokeGameplayCanvasEvent = null;
+            GameStateManager.gameStateChanged -= GameStateCallback;
             // A pending EnableApplicationBack dies with this object (or waits on a stopped timeScale).
             ApplicationHandler.IsAllowBack = true;
         }

@@ -51,7 +51,7 @@ namespace Gameplay
             SilentShout.silentShout += SilentShoutCallback;
         }
 
-        private void OnDestroy()
+        protected virtual void OnDestroy()
         {
             if (stickmanController != null)
             {

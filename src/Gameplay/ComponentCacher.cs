@@ -50,6 +50,11 @@ namespace Gameplay
             Instance = this;
             GameStateManager.onPlayerSpawned += OnPlayerSpawned;
         }
+
+        private void OnDestroy()
+        {
+            GameStateManager.onPlayerSpawned -= OnPlayerSpawned;
+        }
         
 
         private void OnPlayerSpawned(PlayerComponents playerComponents)

@@ -47,6 +47,12 @@ namespace Gameplay
             trailRenderer.sortingOrder = 3;
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            GameStateManager.gameStateChanged -= GameStateCallback;
+        }
+
         protected override void OnTriggerSkill()
         {
             if (IsAvailable())

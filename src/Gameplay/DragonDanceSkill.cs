@@ -21,6 +21,12 @@ namespace Gameplay
 			dragon2.Init();
 		}
 
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+			GameStateManager.gameStateChanged -= GameStateCallback;
+		}
+
 		protected override void OnTriggerSkill()
 		{
 			if (IsAvailable())

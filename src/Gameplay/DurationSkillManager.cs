@@ -19,6 +19,11 @@ namespace Gameplay
             GameStateManager.gameStateChanged += GameStateCallback;
         }
 
+        void OnDestroy()
+        {
+            GameStateManager.gameStateChanged -= GameStateCallback;
+        }
+
         void GameStateCallback(GameState state)
         {
             switch(state)

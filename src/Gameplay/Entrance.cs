@@ -21,6 +21,11 @@ namespace Gameplay
             GameStateManager.gameStateChanged += GameStateManager_gameStateChanged;
         }
 
+        private void OnDestroy()
+        {
+            GameStateManager.gameStateChanged -= GameStateManager_gameStateChanged;
+        }
+
         /// <summary>
         /// Portal entry fades the cover from clear to opaque; a stage switch starts fully opaque
         /// and clears only after the new background finishes loading.

@@ -33,6 +33,12 @@ namespace Gameplay
             GameStateManager.gameStateChanged += GameStateCallback;
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            GameStateManager.gameStateChanged -= GameStateCallback;
+        }
+
         void GenerateSword()
         {
             for(int i = 0; i < listMultiSwordBullet.Count; i++)

@@ -27,15 +27,15 @@ namespace Gameplay
 		}
 
 		/// <summary>
-		/// Totals are saved and the kill handler removed only in a built player, never in the
-		/// editor; playerScoreManager must be cached by now or the last call fails.
+		/// The kill handler is removed everywhere; totals are saved only in a built player, never in
+		/// the editor; playerScoreManager must be cached by now or the last call fails.
 		/// </summary>
 		private void OnDestroy ()
 		{
+			EnemyController.enemyKilled -= EnemyKilledCallback;
 			//Statistics only count in game
 			if (!Application.isEditor)
 			{
-				EnemyController.enemyKilled -= EnemyKilledCallback;
 				EnemyKilledStatistics();
 				playerScoreManager.PlayerScoreStatistics();
 			}

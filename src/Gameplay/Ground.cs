@@ -30,6 +30,11 @@ namespace Gameplay
 			GameStateManager.gameStateChanged += ReceiveGameStateEvent;
 		}
 
+		private void OnDestroy()
+		{
+			GameStateManager.gameStateChanged -= ReceiveGameStateEvent;
+		}
+
 		private void Start()
 		{
 			stuffGenerator = ComponentCacher.Instance.StuffGenerater;

@@ -26,6 +26,12 @@ namespace Gameplay
             GameStateManager.gameStateChanged += GameStateManagerOnGameStateChanged;
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            GameStateManager.gameStateChanged -= GameStateManagerOnGameStateChanged;
+        }
+
         /// <summary>
         /// Every state that ends play releases the skill lock, restores gravity and stops the
         /// sound, so an interrupted cast does not leave the player floating or input-locked.

@@ -21,6 +21,12 @@ namespace Gameplay
             GameStateManager.gameStateChanged += GameStateManagerOnGameStateChanged;
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            GameStateManager.gameStateChanged -= GameStateManagerOnGameStateChanged;
+        }
+
         /// <summary>
         /// Interrupting states undo what the cast changed. CanBeHit is not restored here, only in
         /// FinishCastingSkill.

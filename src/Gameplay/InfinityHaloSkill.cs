@@ -33,6 +33,12 @@ namespace Gameplay
 			haloEffect.parent = null;
 		}
 
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+			GameStateManager.gameStateChanged -= GameStateCallback;
+		}
+
 		void InitHaloLightBullet()
 		{
 			for (int i = 0; i < lightBulletPool.Count; i++)

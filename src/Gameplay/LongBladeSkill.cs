@@ -34,6 +34,12 @@ namespace Gameplay
 			GameStateManager.gameStateChanged += GameStateCallback;
 		}
 
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+			GameStateManager.gameStateChanged -= GameStateCallback;
+		}
+
 		void GetComponents()
 		{
 			aSFX = GetComponent<AudioSource>();

@@ -23,6 +23,11 @@ namespace Gameplay
 			miniRoadLength = this.GetComponent<RectTransform>().rect.width;
 		}
 
+		private void OnDestroy()
+		{
+			GameStateManager.gameStateChanged -= GameStateCallback;
+		}
+
 		private void Update()
 		{
 			anchorePosionX = stageLengthFactor * (playerTrans.position.x - rStartWaypoint);

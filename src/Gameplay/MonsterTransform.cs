@@ -41,6 +41,12 @@ namespace Gameplay
             GameStateManager.gameStateChanged += GameStateCallback;
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            GameStateManager.gameStateChanged -= GameStateCallback;
+        }
+
         private void CacheComponent()
         {
             // A child named "Monster Model" with an Animator is required, or Awake throws.

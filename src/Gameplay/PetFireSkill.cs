@@ -31,6 +31,11 @@ namespace Gameplay
             ActivateSkill();
         }
 
+        void OnDestroy()
+        {
+            GameStateManager.gameStateChanged -= GameStateCallback;
+        }
+
         /// <summary>
         /// Firing restarts on reborn or portal exit and stops on loss or portal entry.
         /// </summary>

@@ -36,6 +36,12 @@ namespace Gameplay
 			GameStateManager.gameStateChanged += GameStateCallback;
 		}
 
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+			GameStateManager.gameStateChanged -= GameStateCallback;
+		}
+
 		void GetComponents()
 		{
 			playerTrans = stickmanController.transform;

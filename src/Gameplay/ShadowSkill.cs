@@ -26,6 +26,12 @@ namespace Gameplay
             detecter = GetComponent<BoxCollider2D>();
         }
 
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            GameStateManager.gameStateChanged -= GameStateCallback;
+        }
+
         void GameStateCallback(GameState state)
         {
             switch (state)

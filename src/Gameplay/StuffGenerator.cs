@@ -100,6 +100,10 @@ namespace Gameplay {
             bossExplosionEffect.transform.parent = null;
         }
 
+        void OnDestroy() {
+            GameStateManager.gameStateChanged -= GameStateCallback;
+        }
+
         void Start() {
             stageManager = ComponentCacher.Instance.StageManager;
         }

@@ -48,6 +48,11 @@ namespace Gameplay
 			GameStateManager.gameStateChanged += GameStateCallback;
 		}
 
+		private void OnDestroy()
+		{
+			GameStateManager.gameStateChanged -= GameStateCallback;
+		}
+
 		private void Start()
 		{
 			gameStateManager = ComponentCacher.Instance.GameStateManager;

@@ -51,6 +51,11 @@ namespace Publish
                 .AddTo(disposable);
         }
 
+        private void OnDestroy()
+        {
+            disposable.Dispose();
+        }
+
         // Start is called before the first frame update
         void Start()
         {
@@ -230,10 +235,7 @@ namespace Publish
             }
 
             currentData = data;
-            if (currentData.NextPageToken != null)
-            {
-                nextPageToken = currentData.NextPageToken;
-            }
+            nextPageToken = currentData.NextPageToken;
 
             List<string> userIds = new List<string>();
             foreach (IScore score in data.Scores)

@@ -95,7 +95,7 @@ namespace RenmeRia
             if (File.Exists(path))
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream fs = File.Open(path, FileMode.Open);
+                using FileStream fs = File.Open(path, FileMode.Open);
                 T data = (T)bf.Deserialize(fs);
                 fs.Close();
                 return data;

@@ -37,7 +37,6 @@ namespace Gameplay.Character
 			InitComponents();
 			AwakeComponents();
 			SceneManager.sceneLoaded += SceneManagerOnSceneLoaded;
-			// Subscribing here and again on each Gameplay load can add a duplicate handler.
 			GameStateManager.gameStateChanged += OnGameStateChanged;
 		}
 
@@ -46,7 +45,8 @@ namespace Gameplay.Character
 			if (string.Equals(arg0.name, "Gameplay"))
 			{
 				// Only the Gameplay scene keeps the character listening; other scenes detach and
-				// hide it.
+				// hide it. The handler is taken off first, so one made in Awake is not doubled.
+				GameStateManager.gameStateChanged -= OnGameStateChanged;
 				GameStateManager.gameStateChanged += OnGameStateChanged;
 				return;
 			}

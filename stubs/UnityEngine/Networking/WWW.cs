@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         private volatile bool done;
         private string body = string.Empty;
+        private string failed;
 
         public WWW(string url)
         {
@@ -22,6 +23,7 @@ namespace UnityEngine
                 else
                 {
                     Console.WriteLine("[WWW] GET " + url + " failed: " + failure.Message);
+                    failed = failure.Message;
                 }
                 done = true;
             });
@@ -29,6 +31,9 @@ namespace UnityEngine
 
         /// <summary>The body as text; empty until done.</summary>
         public string text => done ? body : string.Empty;
+
+        /// <summary>The network error, or null; null until done.</summary>
+        public string error => done ? failed : null;
 
         public override bool keepWaiting => !done;
     }
