@@ -150,7 +150,7 @@ public static partial class GameplayScene
     {
         GameObject go = global::Build.Canvas("CanvasPause", false);
         global::Build.CanvasAnimator(go);
-        var pause = go.AddComponent<CanvasPause>();
+        var pause = go.AddComponent<CanvasPause>().Set("delayShow", 0.3f);
         GameObject panel = global::Build.UI("Panel", go.transform);
         global::Build.Text("Current Distance", panel.transform);
         global::Build.Button("Resume", panel.transform, pause.HideCanvas).onClick.AddPersistentListener(pause.Resume);

@@ -245,6 +245,21 @@ public class BossTests : GameTest
                 Assert.True(Until(() => spear.hitGroundFX.isPlaying, 90));
                 Assert.Equal(target, spear.transSpear.position.x, 2);
                 Assert.Equal(spear.groundY, spear.transSpear.position.y, 3);
+                // The next throw may come while the spear still flies (a delay between attacks shorter than the
+                // flight): the spear starts again from the boss and flies at its own speed.
+                boss.StartCoroutine(attack.MakeAttack());
+                Assert.True(Until(() => spear.transSpear.position.y > spear.groundY, 60));
+                boss.StartCoroutine(attack.MakeAttack());
+                float y = spear.transSpear.position.y;
+                for (int f = 0; f < 60 && spear.transSpear.position.y <= y; f++)
+                {
+                    y = spear.transSpear.position.y;
+                    Host.Frame();
+                }
+                Assert.True(spear.transSpear.position.y > y, "thrown again while in flight");
+                Vector3 at = spear.transSpear.position;
+                Host.Frame();
+                Assert.InRange((spear.transSpear.position - at).magnitude, 0f, spear.speed * Time.deltaTime + 0.001f);
                 break;
             case DevilHand hand:
                 Assert.True(Until(() => hand.devilHand.activeSelf, 90));
@@ -348,10 +363,30 @@ public class BossTests : GameTest
         Assert.True(Until(() => bomb.transform.position.x - PlayerPosition.x < 1.8f, 120));
         Press("Attack");
         Assert.True(Until(() => bomb.GetComponent<Rigidbody2D>().velocity.x == 30, 10));
+        // Flying back it no longer threatens the hero.
+        Assert.False(bomb.transform.Find("Player Impacter").gameObject.activeSelf);
         Assert.True(Until(() => !bomb.transform.Find("Visual").gameObject.activeSelf, 60), "the bomb bursts on the boss");
         Assert.True(bomb.GetComponentInChildren<ParticleSystem>().isPlaying);
         // 6 health: the hero's strike takes 1 at most, the bomb 2.
         Assert.InRange(health.CurrentHealth, 3, 4);
+    }
+
+    [Fact]
+    public void BomBoss3_BombThatBurstOnTheHeroIsNotStruckBack()
+    {
+        BossController boss = Attack(3, typeof(BossRangeAttack));
+        var health = boss.GetComponent<BossHealth>();
+        Assert.True(Until(() => Active<BomBoss3>().Any(), 60));
+        BomBoss3 bomb = Active<BomBoss3>().First();
+        // A swing begun too late lands after the bomb burst on the hero.
+        Assert.True(Until(() => bomb.transform.position.x - PlayerPosition.x < 1.2f, 120));
+        Press("Attack");
+        Assert.True(Until(() => !bomb.transform.Find("Visual").gameObject.activeSelf, 10), "it bursts on the hero");
+        int hero = PlayerHealth;
+        Assert.False(Until(() => bomb.GetComponent<Rigidbody2D>().velocity.x != 0, 60), "the burst bomb stays put");
+        Assert.Equal(hero, PlayerHealth);
+        // 6 health: the hero's strike takes 1 at most.
+        Assert.InRange(health.CurrentHealth, 5, 6);
     }
 
     [Fact]

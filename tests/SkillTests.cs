@@ -135,14 +135,34 @@ public class SkillTests : GameTest
         Assert.True(Hit(target, 5));
         Host.Seconds(1.5f);
         Assert.True(target.CurrentHealth <= 47, "it strikes again and again");
+        // The shield ends while its weapon strikes: the weapon is put away.
+        Assert.True(Until(() => !IconShown, 300));
+        Assert.Null(Shown("Aria Weapon"));
         End();
         Assert.True(Cacher.PlayerHealth.CanBeHit);
         Assert.Null(Shown("Aria Shield"));
+        // The portal cuts the shield while its weapon strikes: the hero can be hit and the weapon is put away.
+        Host.Seconds(10);
+        Use(1);
+        Raise(GameState.COMEINPORTAL);
+        Assert.True(Cacher.PlayerHealth.CanBeHit);
+        Assert.Null(Shown("Aria Weapon"));
         Host.Seconds(10);
         Use(1);
         Raise(GameState.FINISHBOSS);
         Assert.False(IconShown || Input.isSkillInUse);
         Assert.Null(Shown("Aria Shield"));
+        // A tune of boss 5 silences the shield: its strikes stop.
+        GameObject boss = Cacher.StuffGenerater.listBoss[4];
+        boss.GetComponent<BossController>().enabled = false;
+        boss.SetActive(true);
+        Host.Seconds(10);
+        Use(1);
+        boss.GetComponent<SilentShout>().MakePlayerSilent();
+        Assert.Null(Shown("Aria Weapon"));
+        int health = target.CurrentHealth;
+        Host.Seconds(1.5f);
+        Assert.Equal(health, target.CurrentHealth);
     }
 
     [Fact]
@@ -220,6 +240,7 @@ public class SkillTests : GameTest
         Raise(GameState.COMEINPORTAL);
         Assert.False(IconShown || Input.isSkillInUse);
         Assert.Null(Shown("Crescendo Weapon") ?? Shown("Crescendo Trail"));
+        Assert.False(Skill<CrescendoSkill>().transform.Find("Demo Hand").gameObject.activeSelf);
     }
 
     [Fact]
@@ -293,8 +314,12 @@ public class SkillTests : GameTest
         Assert.Equal("Skill1", Skill<IchigoComboX>().GetComponent<Animator>().CurrentStateName);
         Assert.True(Until(() => target.CurrentHealth == 48, 20), "the impacter strikes");
         Assert.True(Until(() => Shown("Projectile X(Clone)") != null, 10));
+        var shot = Shown("Projectile X(Clone)").GetComponent<Gameplay.Projectile.Projectile>();
         Assert.True(Until(() => target.CurrentHealth == 46, 10), "then the projectile");
         Assert.Null(Shown("Projectile X(Clone)"));
+        // The spent shot, launched again at the target, strikes again.
+        shot.Launch(target.transform.position - new Vector3(2, 0, 0), target.transform, 15);
+        Assert.True(Until(() => target.CurrentHealth == 44, 20), "the homing shot");
         Assert.True(Until(() => !Input.isSkillInUse, 30));
         Assert.True(Until(() => Stickman.CurrentState == Stickman.runState, 60));
         Assert.Equal(3f, Cacher.PlayerMovement.Field<Rigidbody2D>("rigid2D").gravityScale);
@@ -326,6 +351,7 @@ public class SkillTests : GameTest
         Raise(GameState.COMEINPORTAL);
         Assert.Null(Shown("Slasher"));
         Assert.True(mesh.enabled && !Input.isSkillInUse);
+        Assert.True(Cacher.PlayerHealth.CanBeHit);
         Assert.Equal(3f, Cacher.PlayerMovement.Field<Rigidbody2D>("rigid2D").gravityScale);
     }
 
@@ -413,6 +439,7 @@ public class SkillTests : GameTest
         Assert.Equal(new[] { 1, 2, 5 }, waves);
         End();
         Assert.Null(Shown("Music Effect"));
+        Assert.False(StickmanController.isStrikeHit);
         Press("Attack");
         Assert.Equal("Atk", Stickman.anim.CurrentStateName);
         Host.Seconds(10);
@@ -491,6 +518,19 @@ public class SkillTests : GameTest
         Raise(GameState.COMEINPORTAL);
         Assert.True(stickman.activeSelf && Cacher.PlayerHealth.CanBeHit && !Input.isSkillInUse);
         Assert.Null(Shown("Monster Model"));
+        // A cut before the monster shows: the hero stays the stickman.
+        Host.Seconds(10);
+        Use(2);
+        Host.Seconds(0.2f);
+        Raise(GameState.COMEINPORTAL);
+        Host.Seconds(1);
+        Assert.True(stickman.activeSelf && Cacher.PlayerHealth.CanBeHit && !Input.isSkillInUse);
+        Assert.Null(Shown("Monster Model"));
+        EasyTouch.Swipe(new Vector2(600, 500), new Vector2(1300, 500));
+        Assert.True(Until(() => Stickman.anim.CurrentStateName == "FlashAtk", 10), "the dash shows on the stickman");
+        Host.Seconds(0.5f);
+        Press("Attack");
+        Assert.Equal("Atk", Stickman.anim.CurrentStateName);
     }
 
     static bool[] Locks => new[] { 1, 2, 3 }.Select(n => Cacher.ListImgLockSkill[n].gameObject.activeSelf).ToArray();

@@ -138,6 +138,19 @@ public class StartTests : GameTest
     {
         StartRun();
         AssertHandlersLiveAndSingle();
+        // A HighGroundManager in the scene, its platform prefab saved active: the platforms keep themselves across scenes.
+        GameObject spare = Build.Prefab("Spare Platform", true);
+        spare.AddComponent<HighGround>().Set("box2D", Build.Box(spare, new Vector2(3, 0.5f)));
+        spare.transform.position = new Vector3(-50, 0, 0);
+        HighGroundManager Manager()
+        {
+            GameObject go = Build.Prefab("HighGroundManager", true, typeof(HighGroundManager));
+            go.GetComponent<HighGroundManager>().Set("highGround1", spare).Set("highGround2", spare).Set("highGround3", spare);
+            return Object.Instantiate(go).GetComponent<HighGroundManager>();
+        }
+        HighGroundManager manager = Manager();
+        List<Transform> platforms = manager.poolHighGround1.Concat(manager.poolHighGround2).Concat(manager.poolHighGround3).ToList();
+        Assert.Equal(23, platforms.Count);
         Host.Seconds(2);
         Press("Pause");
         Host.Frame();
@@ -154,6 +167,8 @@ public class StartTests : GameTest
         Assert.False(pause.activeSelf);
         Host.Seconds(1);
         Assert.True(PlayerPosition.x > x + 5);
+        // The screen was shown while the game stood still, so it does not come back once time runs again.
+        Assert.False(pause.activeSelf);
 
         Host.PressKey(KeyCode.Escape);
         Host.Frames(2);
@@ -165,7 +180,11 @@ public class StartTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         AssertHandlersLiveAndSingle();
         StartRun();
+        Manager();
         AssertHandlersLiveAndSingle();
+        // The platforms outlived the first scene, so the next one makes none.
+        Assert.Equal(23, Object.FindObjectsOfType<HighGroundManager>().SelectMany(m => m.poolHighGround1.Concat(m.poolHighGround2)
+            .Concat(m.poolHighGround3)).Concat(platforms).Distinct().Count(p => p != null));
         Assert.Single(Object.FindObjectsOfType<GameInit>());
         Assert.Single(Object.FindObjectsOfType<PlayerComponents>());
         // The back key still pauses in the next run.

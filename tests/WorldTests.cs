@@ -120,6 +120,44 @@ public class WorldTests : GameTest
         Assert.Contains("+20", Floating);
         Assert.Equal(1, Cacher.GameplayStatistics.EnemyKilledAGame);
         Assert.Equal(health - 10, Health.CurrentHealth);
+
+        // A shot aimed by LookAtPlayer flies at the hero.
+        Transform aimed = Place(shooter.GetComponent<Enemy5Skill>().Field<ObjectPoolItem>("projectileItem"), 10, 0).transform;
+        Vector3 from = aimed.position;
+        aimed.GetComponent<Enemy5Bullet>().LookAtPlayer();
+        Host.Frames(10);
+        Assert.True(aimed.position.x < from.x - 1);
+        Assert.True(aimed.position.y < from.y);
+        aimed.gameObject.SetActive(false);
+
+        // A segment whose enemy kind is none of 1-5 places no enemy; one whose enemy pools are used up and may not grow
+        // places none either; both go on to their coins, the segment's last step.
+        Quiet();
+        // Coins in every segment, and no boss call to stop the segments.
+        Cacher.StageManager.stageData.listSubStage.ForEach(s => { s.goldRate = 100; s.numberOfGround = 50; });
+        Cacher.StageManager.enemyRangeValue = new RangeValue { fromValue = 1, toValue = 2 };
+        bool NextSegmentPlacesItsCoins()
+        {
+            int passed = Cacher.StageManager.Field<int>("groundPassed");
+            Assert.True(Until(() => Cacher.StageManager.Field<int>("groundPassed") > passed, 300));
+            foreach (GoldItem coin in Active<GoldItem>()) coin.gameObject.SetActive(false);
+            Host.Seconds(1);
+            return Active<GoldItem>().Any();
+        }
+        var kinds = Cacher.StageManager.stageData.listSubStage.Select(s => s.enemy).ToList();
+        Cacher.StageManager.stageData.listSubStage.ForEach(s => s.enemy = new List<EnemyRateData> { new EnemyRateData { enemyID = 6, enemyRate = 100 } });
+        Assert.True(NextSegmentPlacesItsCoins());
+        Assert.Empty(Active<EnemyController>());
+        for (int i = 0; i < kinds.Count; i++) Cacher.StageManager.stageData.listSubStage[i].enemy = kinds[i];
+        foreach (ObjectPoolItem kind in new[] { Stuff.enemy1Item, Stuff.enemy2Item, Stuff.enemy3Item, Stuff.enemy4Item, Stuff.enemy5Item })
+        {
+            kind.shouldExpand = false;
+            for (GameObject e; (e = ObjectPooler.Instance.GetPooledObject(kind)) != null; e.SetActive(true))
+            {
+                e.transform.position = new Vector3(PlayerPosition.x + 1000, GroundY, 0);
+            }
+        }
+        Assert.True(NextSegmentPlacesItsCoins());
     }
 
     [Fact]

@@ -40,7 +40,7 @@ namespace Gameplay
 		void InvokeShieldCoroutine()
 		{
 			shieldEffect.SetActive(true);
-			// Invulnerability is cleared again on deactivate and on silence.
+			// Invulnerability is cleared again on deactivate, on an interrupt and on silence.
 			playerComponents.Stat.CanBeHit = false;
 			dynamicAttackCoroutine = DoDynamicAttack();
 			StartCoroutine(dynamicAttackCoroutine);
@@ -54,8 +54,9 @@ namespace Gameplay
 			base.DeactiveSkill();
 			shieldEffect.SetActive(false);
 			playerComponents.Stat.CanBeHit = true;
-			// The stored coroutine is stopped here; a silence leaves it running.
+			// The stored coroutine is stopped here and on silence.
 			StopCoroutine(dynamicAttackCoroutine);
+			dynamicWeapon.SetActive(false);
 			sfxMusicShield.Stop();
 		}
 
@@ -66,7 +67,7 @@ namespace Gameplay
 				case GameState.REBORN:
 				case GameState.COMEINPORTAL:
 				case GameState.FINISHBOSS:
-					// An interrupt stops the strike loop but does not reset CanBeHit.
+					// An interrupt stops the strike loop and, if the shield is up, resets CanBeHit.
 					StopAllCoroutines();
 					SuddenInterruptSkill();
 					break;
@@ -77,10 +78,13 @@ namespace Gameplay
 
 		protected override void SuddenInterruptSkill()
 		{
+			if (playerInput.IsUsingSpecificSkill(skillNumber))
+				playerComponents.Stat.CanBeHit = true;
 			base.SuddenInterruptSkill();
 			playerInput.IsSkillInUse(false, skillNumber);
 			sfxMusicShield.Stop();
 			shieldEffect.SetActive(false);
+			dynamicWeapon.SetActive(false);
 		}
 
 		protected override void SilentShoutCallback(float duration)
@@ -92,6 +96,8 @@ namespace Gameplay
 			shieldEffect.SetActive(false);
 			playerInput.IsSkillInUse(false, skillNumber);
 			playerComponents.Stat.CanBeHit = true;
+			StopCoroutine(dynamicAttackCoroutine);
+			dynamicWeapon.SetActive(false);
 			sfxMusicShield.Stop();
 		}
 

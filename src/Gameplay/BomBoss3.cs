@@ -76,6 +76,7 @@ namespace Gameplay
         void OnBodyImpacted()
         {
             body.SetActive(false);
+            playerImpacter.SetActive(false);
             enemyImpacter.SetActive(true);
             rigid2D.velocity = Vector2.right * throwBackSpeed;
         }
@@ -87,6 +88,7 @@ namespace Gameplay
         void MakeExploseEffect()
         {
             visual.SetActive(false);
+            body.SetActive(false);
             enemyImpacter.SetActive(false);
             playerImpacter.SetActive(false);
             rigid2D.velocity = Vector2.zero;

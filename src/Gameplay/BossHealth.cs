@@ -143,9 +143,6 @@ namespace Gameplay
                 SoundManager.Instance.MakeSFXEnemySound(1);
                 if (base.CurrentHealth <= 0)
                 {
-                    // Damage is subtracted a second time on the killing hit, so health ends
-                    // further below zero.
-                    CurrentHealth -= damage;
                     onRunOutOfHealth.Invoke();
                     healBarTrans.gameObject.SetActive(false);
                 }

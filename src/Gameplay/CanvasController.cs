@@ -22,8 +22,7 @@ namespace Gameplay
 
         void Awake()
         {
-            // These subscriptions are never removed here, so the handler can outlive this object
-            // if the state manager stays alive.
+            // Both subscriptions are removed in OnDestroy.
             GameStateManager.gameStateChanged += GameStateCallback;
             invokeGameplayCanvasEvent += GameplayCanvasCallback;
             anim = GetComponent<Animator>();

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -88,9 +89,9 @@ namespace Gameplay
                             // is ignored.
                             isShowing = true;
                             Pause();
-                            // Opens after delayShow seconds; scaled-time Invoke may not fire while
-                            // time scale is zero.
-                            Invoke(HashAnim.showCanvas, delayShow);
+                            // Opens after delayShow seconds of real time, since Pause has just set
+                            // the time scale to zero.
+                            StartCoroutine(ShowCanvasAfterDelay());
                         }
                         break;
                     }
@@ -103,6 +104,12 @@ namespace Gameplay
                         break;
                     }
             }
+        }
+
+        private IEnumerator ShowCanvasAfterDelay()
+        {
+            yield return new WaitForSecondsRealtime(delayShow);
+            ShowCanvas();
         }
     }
 

@@ -234,6 +234,7 @@ namespace Gameplay
             }
             weapon.gameObject.SetActive(false);
             trail.gameObject.SetActive(false);
+            demoHand.gameObject.SetActive(false);
         }
 
         

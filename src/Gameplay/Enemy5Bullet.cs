@@ -37,6 +37,7 @@ namespace Gameplay
 		// Update is called once per frame
 		void Update()
 		{
+			MoveToPlayer();
 			DeActiveOnPassScreen();
 		}
 

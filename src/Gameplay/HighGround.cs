@@ -33,8 +33,8 @@ namespace Gameplay
 		{
 			if (string.Equals(arg0.name, "Gameplay"))
 			{
-				// Re-subscribing on every Gameplay load can add a duplicate handler, since Awake
-				// already subscribed.
+				// Taken off first, so the handler Awake added in this load is not doubled.
+				GameStateManager.gameStateChanged -= GameStateCallback;
 				GameStateManager.gameStateChanged += GameStateCallback;
 				return;
 			}

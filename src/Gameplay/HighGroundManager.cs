@@ -10,8 +10,19 @@ namespace Gameplay
         public List<Transform> poolHighGround2;
         public List<Transform> poolHighGround3;
 
+        private static HighGroundManager instance;
+
         private void Awake()
         {
+            // The platforms outlive the scene (HighGround keeps them), so the first manager is kept
+            // with them and a later load makes none.
+            if (instance != null && instance != this)
+            {
+                Destroy(gameObject);
+                return;
+            }
+            instance = this;
+            DontDestroyOnLoad(gameObject);
             GenerateHighGround();
         }
 

@@ -28,8 +28,8 @@ namespace Gameplay
         }
 
         /// <summary>
-        /// Interrupting states undo what the cast changed. CanBeHit is not restored here, only in
-        /// FinishCastingSkill.
+        /// Interrupting states undo what the cast changed; CanBeHit is restored when the slash is
+        /// being cast.
         /// </summary>
         private void GameStateManagerOnGameStateChanged(GameState gameState)
         {
@@ -55,6 +55,8 @@ namespace Gameplay
                 case GameState.BOSSEXPLOSE:
                 case GameState.FINISHBOSS:
                 case GameState.CLEARSTAGE:
+                    if (playerInput.IsUsingSpecificSkill(skillNumber))
+                        playerComponents.PlayerHealth.CanBeHit = true;
                     slasher.SetActive(false);
                     playerInput.IsSkillInUse(false, skillNumber);
                     characterRenderer.enabled = true;
@@ -74,7 +76,8 @@ namespace Gameplay
                 playerInput.IsSkillInUse(true, skillNumber);
                 playerComponents.PlayerController.CurrentState = playerComponents.PlayerController.noneState;
                 slasher.SetActive(true);
-                // Invulnerability lasts until FinishCastingSkill sets CanBeHit back to true.
+                // Invulnerability lasts until FinishCastingSkill or an interrupting state sets
+                // CanBeHit back to true.
                 playerComponents.PlayerHealth.CanBeHit = false;
                 characterRenderer.enabled = false;
                 playerComponents.PlayerMovement.SetNormalGravityMultiplier(0f);

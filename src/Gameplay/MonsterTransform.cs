@@ -137,8 +137,7 @@ namespace Gameplay
             {
                 case GameState.COMEINPORTAL:
                     // The base interrupt is called directly, skipping this class's override and
-                    // its StopAllCoroutines; OnComingInPortal stops them only while the monster
-                    // model is active.
+                    // its StopAllCoroutines; OnComingInPortal stops them instead.
                     base.SuddenInterruptSkill();
                     OnComingInPortal();
                     ComponentCacher.Instance.PlayerBaseAttack.GetSkillData();
@@ -182,17 +181,17 @@ namespace Gameplay
             base.SuddenInterruptSkill();
 
             StopAllCoroutines();
+            // The animator and CanBeHit were switched before the half-second delay, so they are
+            // restored even if the interrupt comes before the swap.
+            playerMovement.GetAnimatorComponent(characterModel);
+            playerComponents.Stat.CanBeHit = true;
 
             // Restore the normal form only if the monster is showing, so an interrupt during the
             // first half-second does nothing to the models.
             if (animMonster.gameObject.activeSelf)
             {
-                playerMovement.GetAnimatorComponent(characterModel);
                 SetCharacterModelActivitive(true);
                 SetMonsterModelActivitive(false);
-                // CanBeHit is restored only inside this check; an interrupt before the swap leaves
-                // it false.
-                playerComponents.Stat.CanBeHit = true;
             }
         }
 
@@ -200,16 +199,16 @@ namespace Gameplay
         {
 
             // Unlike SuddenInterruptSkill, this also rebinds skill, action and attack input, since
-            // a portal keeps the run going.
+            // a portal keeps the run going. A transform still in its half-second delay is stopped
+            // and its animator and CanBeHit switch undone.
+            StopAllCoroutines();
+            playerMovement.GetAnimatorComponent(characterModel);
+            playerComponents.Stat.CanBeHit = true;
             if (animMonster.gameObject.activeSelf)
             {
-                StopAllCoroutines();
-
-                playerMovement.GetAnimatorComponent(characterModel);
                 stickmanController.SetPlayerActionControl();
                 playerInput.SetSkillControlButton();
                 stickmanController.playerBaseAttack.SetPlayerAttackListener();
-                playerComponents.Stat.CanBeHit = true;
 
                 SetCharacterModelActivitive(true);
                 SetMonsterModelActivitive(false);

@@ -98,6 +98,7 @@ namespace Gameplay
             playerInput.RemoveCharacterAttackListener();
             playerBaseAttack.SetPlayerAttackListener();
             playerBaseAttack.GetSkillData();
+            StickmanController.isStrikeHit = false;
             fxMusic.SetActive(false);
             SoundManager.StopSound(mainSound);
         }

@@ -33,7 +33,8 @@ namespace Gameplay
 
         public void ThrowSpear()
         {
-            // Deactivating first restarts a spear that is still in flight.
+            // Stopping the last flight and deactivating first restart a spear still in flight.
+            StopAllCoroutines();
             transSpear.gameObject.SetActive(false);
             transSpear.position = throwPos.position;
             throwTarget = new Vector3(ComponentCacher.PlayerTrans.position.x - .6f, groundY, 0f);

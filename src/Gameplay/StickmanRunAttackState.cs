@@ -71,12 +71,12 @@ namespace Gameplay
 
         public void FinishAttackAnimation()
         {
-            // When airborne but still rising, nothing changes and the hero stays in this state.
+            // Airborne, rising or not, the hero falls, with only the air jump left.
             if (playerMovement.isGrounded)
             {
                 ToRunState();
             }
-            else if (playerMovement.VerticleVelocity() < 0)
+            else
             {
                 ToFallState();
             }            

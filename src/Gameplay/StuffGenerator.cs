@@ -489,6 +489,7 @@ namespace Gameplay {
                 for (int j = 0; j < stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy.Count; j++) {
                     tempindex += stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyRate;
                     if (tempvalue <= tempindex) {
+                        poppedEnemy = null;
                         switch (stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyID) {
                             case 1:
                                 PopEnemy1FromPool();
@@ -506,8 +507,10 @@ namespace Gameplay {
                                 PopEnemy5FromPool();
                                 break;
                         }
-                        // Placed after the ID switch. An ID outside 1 to 5, or an empty pool,
-                        // leaves poppedEnemy holding its previous or null value.
+                        // An ID outside 1 to 5, or an empty pool, leaves poppedEnemy null, and
+                        // this slot gets no enemy.
+                        if (poppedEnemy == null)
+                            break;
                         poppedEnemy.position = new Vector3(hgPosition.x + Random.Range(-0.5f, 0.5f), hgPosition.y, 0);
                         poppedEnemy.gameObject.SetActive(true);
                         // Every spawned enemy is tracked here. RemoveAliveEnemy takes it out
@@ -534,6 +537,7 @@ namespace Gameplay {
                 for (int j = 0; j < stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy.Count; j++) {
                     tempindex += stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyRate;
                     if (tempvalue <= tempindex) {
+                        poppedEnemy = null;
                         switch (stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyID) {
                             case 1:
                                 PopEnemy1FromPool();
@@ -551,6 +555,8 @@ namespace Gameplay {
                                 PopEnemy5FromPool();
                                 break;
                         }
+                        if (poppedEnemy == null)
+                            break;
                         // Spreads the enemies evenly across the platform width. For example, with
                         // width 6 and 2 enemies, the offsets from the left edge are 2 and 4, each
                         // plus or minus 0.5.
@@ -577,6 +583,7 @@ namespace Gameplay {
                 for (int j = 0; j < stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy.Count; j++) {
                     tempindex += stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyRate;
                     if (tempvalue <= tempindex) {
+                        poppedEnemy = null;
                         switch (stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyID) {
                             case 1:
                                 PopEnemy1FromPool();
@@ -594,6 +601,8 @@ namespace Gameplay {
                                 PopEnemy5FromPool();
                                 break;
                         }
+                        if (poppedEnemy == null)
+                            break;
                         poppedEnemy.position = new Vector3(hgPosition.x - hGround3Width / 2 + hGround3Width / (nEnemyOnAHighGround + 1) * (i + 1) + Random.Range(-0.5f, 0.5f), hgPosition.y, 0);
                         poppedEnemy.gameObject.SetActive(true);
                         aliveEnemy.Add(poppedEnemy);
@@ -617,6 +626,8 @@ namespace Gameplay {
             if (nSwordTrapOnAHighGround > 0) {
                 nSwordTrapOnAGround = nSwordTrapOnAGround - nSwordTrapOnAHighGround;
                 PopSwordTrapFromPool();
+                if (poppedSwordTrap == null)
+                    return;
                 poppedSwordTrap.position = new Vector3(hgPosition.x + Random.Range(-1f, 1f), hgPosition.y - 0.1f, 0);
                 poppedSwordTrap.localScale = new Vector3(1, -1, 1);
                 poppedSwordTrap.gameObject.SetActive(true);
@@ -631,6 +642,7 @@ namespace Gameplay {
                 for (int j = 0; j < stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy.Count; j++) {
                     tempindex += stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyRate;
                     if (tempvalue <= tempindex) {
+                        poppedEnemy = null;
                         switch (stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyID) {
                             case 1:
                                 PopEnemy1FromPool();
@@ -648,6 +660,8 @@ namespace Gameplay {
                                 PopEnemy5FromPool();
                                 break;
                         }
+                        if (poppedEnemy == null)
+                            break;
                         // 15 / (n + 1) is integer division. With 3 enemies the step is 3, so the
                         // enemies sit at 3, 6 and 9 units past groundPosisionX - 7.5, plus or
                         // minus 1. With 15 or more enemies the step is 0.
@@ -665,6 +679,8 @@ namespace Gameplay {
         void SelectSwordTrapOnGround() {
             for (int i = 0; i < nSwordTrapOnAGround; i++) {
                 PopSwordTrapFromPool();
+                if (poppedSwordTrap == null)
+                    break;
                 // Integer step as above, starting from slot i+3. With 2 traps the step is 5, so
                 // the traps sit at 15 and 20 units past the segment start, plus or minus 0.5.
                 poppedSwordTrap.position = new Vector3(groundPosisionX - 7.5f + 15 / (nSwordTrapOnAGround + 1) * (i + 3) + Random.Range(-.5f, .5f), -2.9f, 0);
@@ -728,14 +744,16 @@ namespace Gameplay {
         }
 
         /// <summary>
-        /// On an empty pool poppedSwordTrap keeps its previous value and only an error is logged.
+        /// On an empty pool poppedSwordTrap is set to null and an error is logged.
         /// </summary>
         void PopSwordTrapFromPool() {
             GameObject temp = ObjectPooler.Instance.GetPooledObject(swordTrapItem);
             if (temp != null)
                 poppedSwordTrap = temp.transform;
-            else
+            else {
                 Debug.LogError("poppedSwordTrap NULL");
+                poppedSwordTrap = null;
+            }
         }
 
         /// <summary>

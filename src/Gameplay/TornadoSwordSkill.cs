@@ -139,6 +139,7 @@ namespace Gameplay
             if (!playerInput.IsUsingSpecificSkill(skillNumber)) return;
             durationSkillManager.KillCharacterDurationSkill();
             playerInput.IsSkillInUse(false, skillNumber);
+            StopAllCoroutines();
             StopTheTornado();
             SoundManager.StopSound(mainSound);
             ComponentCacher.Instance.PlayerBaseAttack.LockBaseAttack(false);

@@ -121,6 +121,10 @@ namespace Gameplay.Projectile
             this.target = target;
             this.speed = speed;
             this.SetActive(true);
+            if (this.impacter != null)
+            {
+                this.impacter.SetActive(true);
+            }
         }
 
         public void SetActive(bool isActive)

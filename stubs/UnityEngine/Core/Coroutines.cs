@@ -36,6 +36,14 @@ namespace UnityEngine
         public override bool keepWaiting => !predicate();
     }
 
+    /// <summary>Waits this many seconds of unscaled time, so it ends while the time scale is zero too.</summary>
+    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float until;
+        public WaitForSecondsRealtime(float time) => until = Time.unscaledTime + time;
+        public override bool keepWaiting => Time.unscaledTime < until;
+    }
+
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
