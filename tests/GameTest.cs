@@ -41,37 +41,35 @@ public abstract class GameTest : IDisposable
     /// </summary>
     static void DropDestroyedHandlers()
     {
-        foreach (Type type in typeof(GameInit).Assembly.GetTypes())
+        foreach (var (_, field, handlers) in StaticHandlers().ToList())
         {
-            if (type.ContainsGenericParameters) continue;
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            Delegate kept = null;
+            foreach (Delegate h in handlers.GetInvocationList())
             {
-                if (field.IsInitOnly || !(field.GetValue(null) is Delegate handlers)) continue;
-                Delegate kept = null;
-                foreach (Delegate h in handlers.GetInvocationList())
-                {
-                    if (!(h.Target is UnityEngine.Object target) || target != null) kept = Delegate.Combine(kept, h);
-                }
-                field.SetValue(null, kept);
+                if (!(h.Target is UnityEngine.Object target) || target != null) kept = Delegate.Combine(kept, h);
             }
+            field.SetValue(null, kept);
         }
     }
+
+    /// <summary>The static delegate fields of the game and of the scene manager, with their handlers.</summary>
+    static IEnumerable<(Type type, FieldInfo field, Delegate handlers)> StaticHandlers() =>
+        from type in typeof(GameInit).Assembly.GetTypes().Append(typeof(SceneManager))
+        where !type.ContainsGenericParameters
+        from field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+        where !field.IsInitOnly && field.GetValue(null) is Delegate
+        select (type, field, (Delegate)field.GetValue(null));
 
     /// <summary>The static events of the game and of the scene manager call no destroyed object, and none twice.</summary>
     protected static void AssertHandlersLiveAndSingle()
     {
         var left = new List<string>();
-        foreach (Type type in typeof(GameInit).Assembly.GetTypes().Append(typeof(SceneManager)))
+        foreach (var (type, field, handlers) in StaticHandlers())
         {
-            if (type.ContainsGenericParameters) continue;
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!(field.GetValue(null) is Delegate handlers)) continue;
-                Delegate[] list = handlers.GetInvocationList();
-                left.AddRange(list
-                    .Where(h => h.Target is UnityEngine.Object target && (target == null || list.Count(o => o.Equals(h)) > 1))
-                    .Select(h => type.Name + "." + field.Name + " -> " + h.Method.DeclaringType.Name + "." + h.Method.Name));
-            }
+            Delegate[] list = handlers.GetInvocationList();
+            left.AddRange(list
+                .Where(h => h.Target is UnityEngine.Object target && (target == null || list.Count(o => o.Equals(h)) > 1))
+                .Select(h => type.Name + "." + field.Name + " -> " + h.Method.DeclaringType.Name + "." + h.Method.Name));
         }
         Assert.Empty(left);
     }
