@@ -51,9 +51,9 @@ namespace Publish
                 .AddTo(disposable);
         }
 
-        private void OnDestroy()
+        private void OnDisable()
         {
-            disposable.Dispose();
+            disposable.Clear();
         }
 
         // Start is called before the first frame update
