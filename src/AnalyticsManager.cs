@@ -67,9 +67,9 @@ public class AnalyticsManager : MonoBehaviour
         SceneManager.sceneLoaded += SceneManagerOnSceneLoaded;
     }
 
-    private void SceneManagerOnSceneLoaded(Scene arg0, LoadSceneMode loadSceneMode)
+    private void SceneManagerOnSceneLoaded(Scene scene, LoadSceneMode loadSceneMode)
     {
-        Scene_View(arg0.name);
+        Scene_View(scene.name);
     }
 
     public void InitFireBase()

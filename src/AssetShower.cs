@@ -72,7 +72,7 @@ public class AssetShower : MonoBehaviour
                 break;
             case AssetId.STAMINA_ID:
                 // Shown against a fixed cap, e.g. 3 stamina gives "3/5".
-                this.txtAsset.text = GameInit.Instance.GameDataManager.PlayerInGameAsset.Stamina + "/" + 5;
+                this.txtAsset.text = GameInit.Instance.GameDataManager.PlayerInGameAsset.Stamina + "/" + GameConfig.MAX_STAMINA;
                 break;
             case AssetId.DOGBONE_ID:
                 this.txtAsset.text = GameInit.Instance.GameDataManager.PlayerInGameAsset.DogBoneMaterial.ToString();
@@ -91,7 +91,7 @@ public class AssetShower : MonoBehaviour
                 break;
             case AssetId.CHIP_ID:
                 // Same pattern with a cap of 10, e.g. 4 chips gives "4/10".
-                this.txtAsset.text = GameInit.Instance.GameDataManager.PlayerInGameAsset.Chip + "/" + 10;
+                this.txtAsset.text = GameInit.Instance.GameDataManager.PlayerInGameAsset.Chip + "/" + GameConfig.MAX_CHIP;
                 break;
             case AssetId.GEM_ID:
                 this.txtAsset.text = GameInit.Instance.GameDataManager.PlayerInGameAsset.Gem.ToString();

@@ -173,9 +173,9 @@ public class DailyQuestManager : MonoBehaviour
     {
         System.DateTime lastloginDateTime = GameInit.Instance.GameDataManager.GameStatistics.LastLogin;
 
-        System.DateTime refresh6h = new System.DateTime(lastloginDateTime.Year, lastloginDateTime.Month, lastloginDateTime.Day, 21,0,0, System.DateTimeKind.Local).Date.AddDays(1);
+        System.DateTime nextRefreshTime = new System.DateTime(lastloginDateTime.Year, lastloginDateTime.Month, lastloginDateTime.Day, 21,0,0, System.DateTimeKind.Local).Date.AddDays(1);
 
-        if(refresh6h < currentTime)
+        if(nextRefreshTime < currentTime)
         {
             SelectDailyQuest();
 

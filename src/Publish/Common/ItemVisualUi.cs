@@ -28,8 +28,7 @@ namespace Publish.Common
         /// </summary>
         public void Refresh(bool isSetNativeSize = true)
         {
-            var item = ScriptableObjectData.ItemDatabase.GetItemIcon(itemData.itemType, itemData.GetId());
-            icon.sprite = item;
+            icon.sprite = ScriptableObjectData.ItemDatabase.GetItemIcon(itemData.itemType, itemData.GetId());
 
             if (isSetNativeSize)
             {

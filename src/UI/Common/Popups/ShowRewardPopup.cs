@@ -47,7 +47,6 @@ namespace UI.Common.Popups
             this.rewardUiList.AddRange(TrashMan.AddMissingItem(this.rewardDataList,this.rewardUiList,this.rewardUiPrefab,this.rewardContainer,Vector3.one));
 
             int validCount = this.rewardDataList.Count;
-            int totalCount = this.rewardUiList.Count;
 
             for (int i = 0; i < this.rewardUiList.Count; i++)
             {
