@@ -59,11 +59,11 @@ namespace Gameplay
             {
                 base.OnTriggerSkill();
                 stickmanController.CurrentState = stickmanController.noneState;
-                InvokeShieldCoroutine();
+                StartFlight();
             }
         }
 
-        private void InvokeShieldCoroutine()
+        private void StartFlight()
         {
             playerComponents.Stat.CanBeHit = false;
             SubscribeSwipeEvent();

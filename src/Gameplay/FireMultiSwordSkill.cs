@@ -157,7 +157,7 @@ namespace Gameplay
         {
             if (triggerFlag) return;
             StickmanController.isStrikeHit = true;
-            FireMultiSwordCoroutine();            
+            FireMultiSwords();            
             triggerFlag = true;
             MakeSFXMultiBladeSound();
         }
@@ -175,7 +175,7 @@ namespace Gameplay
             }
         }
 
-        void FireMultiSwordCoroutine()
+        void FireMultiSwords()
         {
             // Each fire point takes the first inactive sword; when the pool runs out, the
             // remaining points fire nothing.

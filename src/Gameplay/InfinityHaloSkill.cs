@@ -21,7 +21,7 @@ namespace Gameplay
 		[SerializeField] private List<MultiSwordBullet> lightBulletPool = new List<MultiSwordBullet>();
 		[SerializeField] private List<Transform> listFireEffect = new List<Transform>();
 
-		private float fallBladeDurationLeft;
+		private float haloDurationLeft;
 		private IEnumerator haloCoroutine;
 
 		protected override void Awake()
@@ -68,9 +68,9 @@ namespace Gameplay
 
 			// Counted down in delayFire steps, so the shot count is about duration / delayFire; 5
 			// s at 0.5 s gives 10 shots.
-			fallBladeDurationLeft = duration;
+			haloDurationLeft = duration;
 
-			while (fallBladeDurationLeft > 0f)
+			while (haloDurationLeft > 0f)
 			{
 				// Uses the first inactive bullet; if all are in flight, this tick fires nothing
 				// but still uses up time.
@@ -95,7 +95,7 @@ namespace Gameplay
 					}
 				}
 				yield return new WaitForSeconds(delayFire);
-				fallBladeDurationLeft -= delayFire;
+				haloDurationLeft -= delayFire;
 			}
 
 			haloEffect.gameObject.SetActive(false);
@@ -168,7 +168,7 @@ namespace Gameplay
 			playerInput.IsSkillInUse(false, skillNumber);
 			// Zeroing the counter ends the loop after the current wait, and the loop then hides
 			// the halo.
-			fallBladeDurationLeft = 0f;
+			haloDurationLeft = 0f;
 			ComponentCacher.Instance.PlayerBaseAttack.GetSkillData();
 		}
 	}

@@ -78,7 +78,7 @@ namespace Gameplay
             // the monster.
             playerMovement.GetAnimatorComponent(animMonster.gameObject);
             fxTransform.Play();
-            SoundManager.Instance.MakeSFXPlayerSound(5);
+            SoundManager.Instance.MakeSFXPlayerSound((int)ESound.TRANSFORM);
             yield return new WaitForSeconds(.5f);
 
 
@@ -109,7 +109,7 @@ namespace Gameplay
         private IEnumerator TransformToNormal()
         {
             fxTransform.Play();
-            SoundManager.Instance.MakeSFXPlayerSound(5);
+            SoundManager.Instance.MakeSFXPlayerSound((int)ESound.TRANSFORM);
             yield return new WaitForSeconds(.5f);
 
             playerMovement.GetAnimatorComponent(characterModel);

@@ -59,12 +59,11 @@ namespace Gameplay
 			if (IsAvailable())
 			{
 				base.OnTriggerSkill();
-				// Despite its name, this runs synchronously and starts no coroutine.
-				ScytheWheelCoroutine();
+				ActivateScytheWheel();
 			}
 		}
 
-		void ScytheWheelCoroutine()
+		void ActivateScytheWheel()
 		{
 			InactiveNornalAttackEvent();
 			ComponentCacher.Instance.PlayerBaseAttack.OverrideAttackCooldown(overrideBaseAttackCooldown);

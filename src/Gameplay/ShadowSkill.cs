@@ -56,11 +56,11 @@ namespace Gameplay
             if (IsAvailable())
             {
                 base.OnTriggerSkill();
-                ShadowBattleCoroutine();
+                StartShadowSweep();
             }
         }
 
-        void ShadowBattleCoroutine()
+        void StartShadowSweep()
         {
             // The box restarts at the hero each use and slides 10 units to the right over 0.3 s,
             // so enemies further ahead are never reached.

@@ -55,7 +55,7 @@ namespace Gameplay
         private void GetComponents()
         {
             // Replaces the serialized reference with the first instance in the scene.
-            // PlayerMovement must exist, or line 294 throws.
+            // PlayerMovement must exist, or reading its trans below throws.
             playerBaseAttack = (PlayerBaseAttack)FindObjectOfType(typeof(PlayerBaseAttack));
             playerMovement = (PlayerMovement)FindObjectOfType(typeof(PlayerMovement));
             playerAnim = stickmanController.anim;

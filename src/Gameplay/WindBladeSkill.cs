@@ -74,11 +74,11 @@ namespace Gameplay
                 base.OnTriggerSkill();
                 // Runs only when IsAvailable passes, so a trigger during cooldown or while in use
                 // changes nothing.
-                WindBladeCoroutine();
+                ActivateWindBlade();
             }
         }
 
-        void WindBladeCoroutine()
+        void ActivateWindBlade()
         {
             // Disabling the weapon box and adding the fire event must happen together, otherwise a
             // swing would both hit in melee and fire a blade.
