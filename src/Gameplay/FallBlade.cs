@@ -61,7 +61,7 @@ namespace Gameplay
         {
             // Checked every 0.3 s; the blade goes back to the pool once it is 10 units left of the
             // camera.
-            while (trans.position.x > cameraTrans.position.x - 10f)
+            while (trans.position.x > cameraTrans.position.x - ComponentCacher.outScreenOffset)
             {
                 yield return new WaitForSeconds(0.3f);
             }

@@ -27,9 +27,9 @@ namespace Gameplay
 			}
 		}
 
-		public void SetMoveRotation(Vector3 rot)
+		public void SetMoveRotation(Vector3 direction)
 		{
-			trans.rotation = Quaternion.LookRotation(rot);
+			trans.rotation = Quaternion.LookRotation(direction);
 			trans.eulerAngles = new Vector3(0, 0, -trans.eulerAngles.x);
 		}
 
@@ -39,8 +39,8 @@ namespace Gameplay
         /// </summary>
         public void SetMoveFrom(Vector3 sourcePosition)
         {
-            Vector3 rot = new Vector3(trans.position.x - sourcePosition.x, trans.position.y - sourcePosition.y, 0);
-            trans.rotation = Quaternion.LookRotation(rot.normalized);
+            Vector3 direction = new Vector3(trans.position.x - sourcePosition.x, trans.position.y - sourcePosition.y, 0);
+            trans.rotation = Quaternion.LookRotation(direction.normalized);
             trans.eulerAngles = new Vector3(0, 0, -trans.eulerAngles.x);
         }
 

@@ -44,8 +44,7 @@ namespace Gameplay
             0);
             // LookRotation followed by moving the x euler into z turns the direction into a 2D
             // tilt about z.
-            Quaternion qTo = Quaternion.LookRotation(-vDirection);
-            transSpear.rotation = qTo;
+            transSpear.rotation = Quaternion.LookRotation(-vDirection);
 
             transSpear.eulerAngles = new Vector3(0, 0, -transSpear.eulerAngles.x);
             transSpear.gameObject.SetActive(true);

@@ -484,11 +484,11 @@ namespace Gameplay {
                 // enemyRate. For example, with rates 60 and 40, rolls 1 to 60 give the first entry
                 // and 61 to 100 the second. If the rates add up to less than the roll, no enemy is
                 // spawned for this slot.
-                int tempvalue = Random.Range(1, 101);
-                int tempindex = 0;
+                int roll = Random.Range(1, 101);
+                int rateSum = 0;
                 for (int j = 0; j < stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy.Count; j++) {
-                    tempindex += stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyRate;
-                    if (tempvalue <= tempindex) {
+                    rateSum += stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyRate;
+                    if (roll <= rateSum) {
                         poppedEnemy = null;
                         switch (stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyID) {
                             case 1:
@@ -532,11 +532,11 @@ namespace Gameplay {
                 nEnemyOnAHighGround = nEnemyOnAGround;
             nEnemyOnAGround = nEnemyOnAGround - nEnemyOnAHighGround;
             for (int i = 0; i < nEnemyOnAHighGround; i++) {
-                int tempvalue = Random.Range(1, 101);
-                int tempindex = 0;
+                int roll = Random.Range(1, 101);
+                int rateSum = 0;
                 for (int j = 0; j < stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy.Count; j++) {
-                    tempindex += stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyRate;
-                    if (tempvalue <= tempindex) {
+                    rateSum += stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyRate;
+                    if (roll <= rateSum) {
                         poppedEnemy = null;
                         switch (stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyID) {
                             case 1:
@@ -578,11 +578,11 @@ namespace Gameplay {
                 nEnemyOnAHighGround = nEnemyOnAGround;
             nEnemyOnAGround = nEnemyOnAGround - nEnemyOnAHighGround;
             for (int i = 0; i < nEnemyOnAHighGround; i++) {
-                int tempvalue = Random.Range(1, 101);
-                int tempindex = 0;
+                int roll = Random.Range(1, 101);
+                int rateSum = 0;
                 for (int j = 0; j < stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy.Count; j++) {
-                    tempindex += stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyRate;
-                    if (tempvalue <= tempindex) {
+                    rateSum += stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyRate;
+                    if (roll <= rateSum) {
                         poppedEnemy = null;
                         switch (stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyID) {
                             case 1:
@@ -637,11 +637,11 @@ namespace Gameplay {
 
         void SelectRandomEnemyOnGround() {
             for (int i = 0; i < nEnemyOnAGround; i++) {
-                int tempvalue = Random.Range(1, 101);
-                int tempindex = 0;
+                int roll = Random.Range(1, 101);
+                int rateSum = 0;
                 for (int j = 0; j < stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy.Count; j++) {
-                    tempindex += stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyRate;
-                    if (tempvalue <= tempindex) {
+                    rateSum += stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyRate;
+                    if (roll <= rateSum) {
                         poppedEnemy = null;
                         switch (stageManager.stageData.listSubStage[stageManager.currentSubStage].enemy[j].enemyID) {
                             case 1:

@@ -44,7 +44,7 @@ namespace Gameplay
             SceneManager.sceneLoaded += this.SceneManagerOnSceneLoaded;
         }
 
-        private void SceneManagerOnSceneLoaded(Scene arg0, LoadSceneMode loadSceneMode)
+        private void SceneManagerOnSceneLoaded(Scene scene, LoadSceneMode loadSceneMode)
         {
             if (this.gameObject.activeInHierarchy == true)
             {
