@@ -95,7 +95,7 @@ namespace Gameplay
 		{
 			// Once past the left edge, the piece is placed offsetX after the anchor to continue
 			// the loop.
-			if (trans.localPosition.x < (0f - outScreenX))
+			if (trans.localPosition.x < -outScreenX)
 			{
 				trans.localPosition = new Vector3(transAnchore.localPosition.x + offsetX, trans.localPosition.y, trans.localPosition.z);
 			}

@@ -35,7 +35,7 @@ namespace Gameplay
 			}
 		}
 
-		private void SceneManagerOnSceneLoaded(Scene arg0, LoadSceneMode loadSceneMode)
+		private void SceneManagerOnSceneLoaded(Scene scene, LoadSceneMode loadSceneMode)
 		{
 			
 			switch (SceneManager.GetActiveScene().name)
@@ -106,7 +106,7 @@ namespace Gameplay
 
 		public void SwitchBackgroundOnStageChange()
 		{
-			currentBack = (currentBack + 1 == 6) ? currentBack = 0 : currentBack + 1;
+			currentBack = (currentBack + 1 == 6) ? 0 : currentBack + 1;
 			SetActiveSpecificBackground(currentBack);
 		}
 	}

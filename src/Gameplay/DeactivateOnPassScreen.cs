@@ -29,7 +29,7 @@ namespace Gameplay
         /// Any load of a scene hides this object, including one kept alive across loads by
         /// KeepGameObjectAlive.
         /// </summary>
-        private void SceneManagerOnSceneLoaded(Scene arg0, LoadSceneMode loadSceneMode)
+        private void SceneManagerOnSceneLoaded(Scene scene, LoadSceneMode loadSceneMode)
         {
             if (gameObject.activeInHierarchy)
             {

@@ -156,7 +156,7 @@ namespace Gameplay
 		{
 			var diff = new Vector3(target.x - trans.position.x, target.y - trans.position.y, 0f);
 			// Converts radians to degrees for AngleAxis.
-			var angle = Mathf.Atan2(diff.y, diff.x) * 57.29578f;
+			var angle = Mathf.Atan2(diff.y, diff.x) * Mathf.Rad2Deg;
 			var angleQuaternion = Quaternion.AngleAxis(angle, Vector3.forward);
 			trans.rotation = Quaternion.Slerp(trans.rotation, angleQuaternion, Time.deltaTime * currentRotateSpeed);
 		}

@@ -101,7 +101,7 @@ namespace Gameplay
 
         public void SendDistanceRun()
         {
-            AnalyticsManager.SendEvent("Thanh tich", "Gameover", "Distance", (long)playerScoreManager.DistanceRun);
+            AnalyticsManager.SendEvent("Thanh tich", "Gameover", "Distance", playerScoreManager.DistanceRun);
         }
 	}
 }

@@ -32,9 +32,9 @@ namespace Gameplay
             SceneManager.sceneLoaded += SceneManagerOnSceneLoaded;
         }
 
-        private void SceneManagerOnSceneLoaded(Scene arg0, LoadSceneMode loadSceneMode)
+        private void SceneManagerOnSceneLoaded(Scene scene, LoadSceneMode loadSceneMode)
         {
-            if (!string.Equals(arg0.name, "Gameplay"))
+            if (!string.Equals(scene.name, "Gameplay"))
             {
                 if (this.gameObject.activeInHierarchy == true)
                 {

@@ -29,9 +29,9 @@ namespace Gameplay
 			GameStateManager.gameStateChanged += GameStateCallback;
 		}
 
-		private void SceneManagerOnSceneLoaded(Scene arg0, LoadSceneMode loadSceneMode)
+		private void SceneManagerOnSceneLoaded(Scene scene, LoadSceneMode loadSceneMode)
 		{
-			if (string.Equals(arg0.name, "Gameplay"))
+			if (string.Equals(scene.name, "Gameplay"))
 			{
 				// Taken off first, so the handler Awake added in this load is not doubled.
 				GameStateManager.gameStateChanged -= GameStateCallback;

@@ -86,11 +86,11 @@ namespace Gameplay
 		    if (tornado != null)
 		    {
 			    // Spawns at the player's x on the ground line, not at the player's height.
-			    Vector3 fireDirection = new Vector3(playerComponents.Transform.position.x,
+			    Vector3 startPos = new Vector3(playerComponents.Transform.position.x,
 				    Ground.groundHeight, 0);
 			    // Speed scales with the player's current run speed, e.g. speed 6 with multiplier 2
 			    // gives 12.
-			    tornado.Launch(fireDirection, Vector2.right, playerComponents.PlayerMovement.currentSpeed * speedMultiplier, timeLife);   
+			    tornado.Launch(startPos, Vector2.right, playerComponents.PlayerMovement.currentSpeed * speedMultiplier, timeLife);   
 		    }
 		    
 		    PlayMainSound();

@@ -57,7 +57,7 @@ namespace Gameplay
         {
             anim.Play(HashAnim.jumpHashAnim);
             monster.currentState = monster.jump2State;
-            SoundManager.Instance.MakeSFXPlayerSound(2);
+            SoundManager.Instance.MakeSFXPlayerSound((int)ESound.JUMP_DOUBLE);
         }
 
         public void ToFallState()

@@ -67,7 +67,7 @@ namespace Gameplay
 
             anim.Play(HashAnim.jumpHashAnim);
             monster.currentState = monster.jump1State;
-            SoundManager.Instance.MakeSFXPlayerSound(2);
+            SoundManager.Instance.MakeSFXPlayerSound((int)ESound.JUMP_DOUBLE);
         }
 
         public void ToJump2State()
@@ -77,7 +77,7 @@ namespace Gameplay
 
             monster.currentState = monster.jump2State;
             anim.Play(HashAnim.jumpHashAnim);
-            SoundManager.Instance.MakeSFXPlayerSound(2);
+            SoundManager.Instance.MakeSFXPlayerSound((int)ESound.JUMP_DOUBLE);
         }
 
         public void ToFallState()

@@ -49,7 +49,7 @@ namespace Gameplay
         {
             anim.Play(HashAnim.jumpHashAnim);
             monster.currentState = monster.jump1State;
-            SoundManager.Instance.MakeSFXPlayerSound(2);
+            SoundManager.Instance.MakeSFXPlayerSound((int)ESound.JUMP_DOUBLE);
         }
 
         public void ToFallState()

@@ -19,7 +19,7 @@ namespace Gameplay
         public UnityEvent[] ueBlockDamage;
         
         private Image heroAvatar;
-        private bool isInBeingHit = false;
+        private bool isHitListenerSet = false;
         private Gameplay.Character.IBodyComponent body;
 
         public override void OnAwakeComponent()
@@ -87,7 +87,7 @@ namespace Gameplay
         {
             CurrentHealth = 0;
             gameStateManager.InvokeGameStateEvent(GameState.LOSE);
-            SoundManager.Instance.MakeSFXPlayerSound(3);
+            SoundManager.Instance.MakeSFXPlayerSound((int)ESound.DIE);
         }
 
         public override void GetDamaged(int damage)
@@ -109,7 +109,7 @@ namespace Gameplay
                 // shows 0.
                 currentHealth -= damage;
                 
-                SoundManager.Instance.MakeSFXPlayerSound(1);
+                SoundManager.Instance.MakeSFXPlayerSound((int)ESound.HIT);
                 if (currentHealth <= 0)
                 {
                     PlayerDie();
@@ -125,7 +125,7 @@ namespace Gameplay
                 {
                     ueBlockDamage[j].Invoke();
                 }
-                SoundManager.Instance.MakeSFXPlayerSound(4);
+                SoundManager.Instance.MakeSFXPlayerSound((int)ESound.BLOCK);
             }
         }
 
@@ -133,19 +133,19 @@ namespace Gameplay
         {
             // The flag stops GetDamaged being added to the static event twice, which would apply
             // every hit twice.
-            if (!isInBeingHit)
+            if (!isHitListenerSet)
             {
                 EnemyAttacker.hitPlayer += GetDamaged;
-                isInBeingHit = true;
+                isHitListenerSet = true;
             }
         }
 
         public void UnsetPlayerHitListener()
         {
-            if (isInBeingHit)
+            if (isHitListenerSet)
             {
                 EnemyAttacker.hitPlayer -= GetDamaged;
-                isInBeingHit = false;
+                isHitListenerSet = false;
             }
         }
 

@@ -43,9 +43,8 @@ namespace Gameplay.Character
 		public virtual void InitComponent(ICharacter character)
 		{
 			this.character = character;
-			var statComponent = character.Stat;
 			// Appends to the stat's out-of-health callback without replacing existing handlers.
-			statComponent.OnRunOutOfHealth = (System.Action)System.Delegate.Combine(statComponent.OnRunOutOfHealth, new System.Action(OnRunOutOfHealth));
+			character.Stat.OnRunOutOfHealth += OnRunOutOfHealth;
 			// Registers the hitbox so hits on it resolve to this character.
 			DefinedImpactableObject.DefineImpactableObject(softBody, character);
 		}

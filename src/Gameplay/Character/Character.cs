@@ -40,9 +40,9 @@ namespace Gameplay.Character
 			GameStateManager.gameStateChanged += OnGameStateChanged;
 		}
 
-		protected virtual void SceneManagerOnSceneLoaded(Scene arg0, LoadSceneMode arg1)
+		protected virtual void SceneManagerOnSceneLoaded(Scene scene, LoadSceneMode loadSceneMode)
 		{
-			if (string.Equals(arg0.name, "Gameplay"))
+			if (string.Equals(scene.name, "Gameplay"))
 			{
 				// Only the Gameplay scene keeps the character listening; other scenes detach and
 				// hide it. The handler is taken off first, so one made in Awake is not doubled.
@@ -104,10 +104,9 @@ namespace Gameplay.Character
 			stat = GetComponent<IStatComponent>();
 			if (stat != null)
 			{
-				var statCompoent = stat;
 				// Both callbacks are appended so handlers added by other components are kept.
-				statCompoent.OnRunOutOfHealth = (System.Action)System.Delegate.Combine(statCompoent.OnRunOutOfHealth, new System.Action(OnRunOutOfHealth));
-				statCompoent.OnGetDamaged = (System.Action)System.Delegate.Combine(statCompoent.OnGetDamaged, new System.Action(OnGetDamaged));
+				stat.OnRunOutOfHealth += OnRunOutOfHealth;
+				stat.OnGetDamaged += OnGetDamaged;
 			}
 		}
 
